@@ -2028,5 +2028,9 @@ namespace Opt_Del
         {
             lblProg.Text = "Testing options.";
         }
+        private void progDisplay(int intPrg)
+        {
+            lblPercent.Text = intPrg.ToString() + StringDecoder.bt(575181700);
+        }
     }
 }
