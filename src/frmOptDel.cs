@@ -2015,9 +2015,10 @@ namespace Opt_Del
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Closing the window also stops a running search, through the same flag that the loops
-            // poll.
+            // poll. The window stays until the worker reports, then RunWorkerCompleted closes it.
             blnKill = true;
             this.backgroundWorker1.CancelAsync();
+            e.Cancel = backgroundWorker1.IsBusy;
         }
 
         private void logoSort()
