@@ -48,11 +48,11 @@ namespace ExcelDna.Integration
             return values.Length == 1 ? values[0, 0] : values;
         }
 
-        //Writes from the top-left cell; a null clears its cell, what falls outside the reference is dropped
+        //Writes a block from the top-left cell; a null clears its cell, what falls outside the reference is dropped
         public bool SetValue(object value)
         {
             Dictionary<long, object> cells = Workbook.Sheet(strSheet);
-            object[,] values = value as object[,] ?? new object[,] { { value } };
+            object[,] values = (object[,])value;
             int rows = Math.Min(values.GetLength(0), RowLast - RowFirst + 1);
             int cols = Math.Min(values.GetLength(1), ColumnLast - ColumnFirst + 1);
             for (int i = 0; i < rows; i++)
