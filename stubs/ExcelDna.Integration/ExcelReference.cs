@@ -61,7 +61,7 @@ namespace ExcelDna.Integration
                 {
                     long key = Workbook.Key(RowFirst + i, ColumnFirst + j);
                     object cell = values[i, j];
-                    if (cell == null || cell is ExcelEmpty)
+                    if (cell == null)
                     {
                         cells.Remove(key);
                     }
