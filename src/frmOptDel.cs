@@ -1323,7 +1323,7 @@ namespace Opt_Del
             {
                 if (blnKill)
                 {
-                    throw new Exception(StringDecoder.bt(575182431));
+                    return false;
                 }
 
                 // Uses the faster search, then removes the marked pieces from the highest index
