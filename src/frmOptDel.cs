@@ -1924,9 +1924,10 @@ namespace Opt_Del
             }
             catch (Exception ex)
             {
-                // Shown from the worker thread. The worker then finishes as not cancelled, so
-                // RunWorkerCompleted still runs.
+                // Shown from the worker thread. The worker then finishes as cancelled, so
+                // RunWorkerCompleted writes none of the half-built results.
                 MessageBox.Show(ex.Message, AppInfo.ProductTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                e.Cancel = true;
             }
         }
 
