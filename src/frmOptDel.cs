@@ -1336,7 +1336,11 @@ namespace Opt_Del
                 int intPerc = (int)((double)prgObj.Value / prgObj.Maximum * 100);
                 // Draws the percent straight onto the progress bar. Each refresh erases it, so it
                 // is redrawn on every step.
-                prgObj.CreateGraphics().DrawString(intPerc.ToString() + StringDecoder.bt(575181700), new Font(StringDecoder.bt(575182414), 8.25F, FontStyle.Regular), Brushes.Black, new PointF(prgObj.Width / 2 - 10, prgObj.Height / 2 - 7));
+                using (Graphics grfPrg = prgObj.CreateGraphics())
+                using (Font fntPrg = new Font(StringDecoder.bt(575182414), 8.25F, FontStyle.Regular))
+                {
+                    grfPrg.DrawString(intPerc.ToString() + StringDecoder.bt(575181700), fntPrg, Brushes.Black, new PointF(prgObj.Width / 2 - 10, prgObj.Height / 2 - 7));
+                }
                 this.Invalidate();
 
                 double dblWaste = 0;
