@@ -8,24 +8,22 @@ namespace Opt_Del
         private double dblLength;
         private string strLabel;
 
-        //Sets the length
-        public void av(double dblValue)
+        public void SetLength(double dblValue)
         {
             dblLength = dblValue;
         }
 
-        //Sets the material label
-        public void av(string strValue)
+        public void SetLabel(string strValue)
         {
             strLabel = strValue;
         }
 
-        public double av()
+        public double GetLength()
         {
             return dblLength;
         }
 
-        public string hp()
+        public string GetLabel()
         {
             return strLabel;
         }

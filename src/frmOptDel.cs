@@ -417,14 +417,14 @@ namespace Opt_Del
                         LabeledValue NewCut1D = new LabeledValue();  //Class implemented to store MaterialType.
                         // As in LoadProblemP, the C8 value is added to the length here and
                         // subtracted again when written.
-                        NewCut1D.av(dblValue + dblEmptyStockRef);
+                        NewCut1D.SetLength(dblValue + dblEmptyStockRef);
                         if (objValue is ExcelEmpty)
                         {
-                            NewCut1D.av(String.Empty);
+                            NewCut1D.SetLabel(String.Empty);
                         }
                         else
                         {
-                            NewCut1D.av(objValue.ToString());
+                            NewCut1D.SetLabel(objValue.ToString());
                         }
 
                         lstProblemsRev.Add(NewCut1D); //Length
@@ -724,7 +724,7 @@ namespace Opt_Del
             this.lblProg.Invoke(new Action(logoSort));
             // Ascending by length. lstPicsRev then holds this sorted copy of the pieces for each
             // trial to restart from.
-            lstProblemsRev = lstProblemsRev.OrderBy(x => x.av()).ToList();
+            lstProblemsRev = lstProblemsRev.OrderBy(x => x.GetLength()).ToList();
             lstPicsRev = new List<LabeledValue>(lstProblemsRev);
             dblCut = 0;
 
@@ -769,7 +769,7 @@ namespace Opt_Del
                 {
                     // Trial 1 orders by length descending. The other trials shuffle and carry the
                     // labels along with the lengths.
-                    lstProblemsRev = lstProblemsRev.OrderByDescending(x => x.av()).ToList();
+                    lstProblemsRev = lstProblemsRev.OrderByDescending(x => x.GetLength()).ToList();
                 }
                 else
                 {
@@ -797,13 +797,13 @@ namespace Opt_Del
                         {
                             lstGroups.Add(intGrp);
                             lstResultsSz.Add(lstPics[i]);
-                            lstResults.Add(lstProblemsRev[k].av());
+                            lstResults.Add(lstProblemsRev[k].GetLength());
 
-                            dblWaste += lstProblemsRev[k].av();
+                            dblWaste += lstProblemsRev[k].GetLength();
 
                             // lstWasteTypeRev is appended in step with lstResults, so row n of the
                             // cut list gets the label of the piece in row n.
-                            lstWasteTypeRev.Add(lstProblemsRev[k].hp()); //MaterialType
+                            lstWasteTypeRev.Add(lstProblemsRev[k].GetLabel()); //MaterialType
 
                             lstProblemsRev.RemoveAt(k);
                             blnWaste = true;
@@ -869,7 +869,7 @@ namespace Opt_Del
         {
             int intGrp = 1;
             // Ascending by length before the single pass.
-            lstProblemsRev = lstProblemsRev.OrderBy(x => x.av()).ToList();
+            lstProblemsRev = lstProblemsRev.OrderBy(x => x.GetLength()).ToList();
             this.lblProg.Invoke(new Action(logoSort));
 
             for (int i = 0; i < lstPics.Count; i++)
@@ -899,11 +899,11 @@ namespace Opt_Del
                     {
                         lstGroups.Add(intGrp);
                         lstResultsSz.Add(lstPics[i]);
-                        lstResults.Add(lstProblemsRev[k].av());
+                        lstResults.Add(lstProblemsRev[k].GetLength());
                         // Kept parallel to lstResults, and SaveToExcel2 relies on equal counts.
-                        lstWasteTypeRev.Add(lstProblemsRev[k].hp()); //MaterialType
+                        lstWasteTypeRev.Add(lstProblemsRev[k].GetLabel()); //MaterialType
 
-                        dblWaste += lstProblemsRev[k].av();
+                        dblWaste += lstProblemsRev[k].GetLength();
 
                         lstProblemsRev.RemoveAt(k);
                         blnWaste = true;
@@ -1124,8 +1124,8 @@ namespace Opt_Del
             {
                 // OrderBy is a stable sort, so the second sort by length keeps the label order
                 // within each length.
-                lstProblemsRev = lstProblemsRev.OrderBy(x => x.hp()).ToList();
-                lstProblemsRev = lstProblemsRev.OrderBy(x => x.av()).ToList();
+                lstProblemsRev = lstProblemsRev.OrderBy(x => x.GetLabel()).ToList();
+                lstProblemsRev = lstProblemsRev.OrderBy(x => x.GetLength()).ToList();
 
                 Dictionary<string, int> dctPicks = new Dictionary<string, int>();
                 List<string> mtlType = new List<string>();
@@ -1134,10 +1134,10 @@ namespace Opt_Del
 
                 for (int i = 0; i < lstProblemsRev.Count; i++)
                 {
-                    double len = lstProblemsRev[i].av() - dblEmptyStockRef;
+                    double len = lstProblemsRev[i].GetLength() - dblEmptyStockRef;
                     // The key joins the length and label, so equal lengths with different labels
                     // are counted separately.
-                    string strKey = len.ToString() + ";" + lstProblemsRev[i].hp();
+                    string strKey = len.ToString() + ";" + lstProblemsRev[i].GetLabel();
 
                     //Only add new values
                     if (strKey != strLast)
@@ -1145,13 +1145,13 @@ namespace Opt_Del
                         dctPicks.Add(strKey, 1);
                         // mtlType gets one label per new key, in the same order the keys are
                         // added.
-                        mtlType.Add(lstProblemsRev[i].hp());
+                        mtlType.Add(lstProblemsRev[i].GetLabel());
                     }
                     else
                     {
                         dctPicks[strKey] += 1;
                     }
-                    strLast = (lstProblemsRev[i].av() - dblEmptyStockRef).ToString() + ";" + lstProblemsRev[i].hp();
+                    strLast = (lstProblemsRev[i].GetLength() - dblEmptyStockRef).ToString() + ";" + lstProblemsRev[i].GetLabel();
                 }
 
                 //Write to spreadsheet
@@ -1648,7 +1648,7 @@ namespace Opt_Del
         //Pick the pieces with material type that best fill the target length
         private int[] FindBestFFit(List<LabeledValue> pList, double targetNumber) 
         {
-            // Same search as the double overload, but it compares each item's av() length. The
+            // Same search as the double overload, but it compares each item's length. The
             // mask indexes pList in its current order.
             int itemCount = pList.Count;
 
@@ -1710,7 +1710,7 @@ namespace Opt_Del
 
                     if (workingResultList[j] == 1)
                     {
-                        workingNumber = workingSum + pList[j].av(); 
+                        workingNumber = workingSum + pList[j].GetLength(); 
                         if (workingNumber > targetNumber)
                         {
                             workingResultList[j] = 0;
@@ -1857,7 +1857,7 @@ namespace Opt_Del
 
                     if (workingResultList[j] == 1)
                     {
-                        workingNumber = workingSum + pList[j].av();
+                        workingNumber = workingSum + pList[j].GetLength();
                         if (workingNumber > targetNumber)
                         {
                             workingResultList[j] = 0;
