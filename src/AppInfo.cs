@@ -9,11 +9,10 @@ namespace Opt_Del
     {
         public const string ProductTitle = "Opt_Del";
 
-        //Name of the results sheet
-        public const string al = "Results";
+        public const string ResultsSheetName = "Results";
 
-        //Name of the sheet that FastVsWaste reads the pieces from
-        public const string ak = "Pieces";
+        //Read by FastVsWaste
+        public const string PiecesSheetName = "Pieces";
 
         //Counts this completed run, keeps the count for the user and returns it
         public static int ar()

@@ -943,7 +943,7 @@ namespace Opt_Del
         private void SaveToExcel()
         {
             //Define constants
-            string strWS = AppInfo.al;     //Name of the default worksheet
+            string strWS = AppInfo.ResultsSheetName;     //Name of the default worksheet
             // The same cap as the input limit. Each block is cleared down to this row before
             // writing.
             int intMaxRows = intGrpStock;
@@ -1087,7 +1087,7 @@ namespace Opt_Del
         private void SaveToExcel2()
         {
             //Define constants
-            string strWS = AppInfo.al;     //Name of the default worksheet
+            string strWS = AppInfo.ResultsSheetName;     //Name of the default worksheet
             int intMaxRows = intGrpStock;
 
             //Write the cut pieces at "A2"
@@ -1251,9 +1251,9 @@ namespace Opt_Del
             this.Refresh();
             Application.DoEvents();
 
-            // Pieces are read from the named sheet in AppInfo.ak without the C8 offset. Bars come
-            // from the active sheet.
-            ExcelReference rng1 = new ExcelReference(11, 1000, 1, 2, AppInfo.ak);
+            // Pieces are read from the named sheet in AppInfo.PiecesSheetName without the C8 offset.
+            // Bars come from the active sheet.
+            ExcelReference rng1 = new ExcelReference(11, 1000, 1, 2, AppInfo.PiecesSheetName);
             object[,] result = (object[,])rng1.GetValue();
 
             int rows = result.GetLength(0);

@@ -37,7 +37,7 @@ namespace Opt_Del.Tests
         {
             Window.Book("", Window.Headers, "", ",6,1,,10,2", ",5,2", ",4,1");
             Assert.Equal("   Reported pieces: 4/0  Waste ND/I:0", Window.Optimize(true));
-            object[,] cuts = (object[,])new ExcelReference(1, 4, 0, 2, AppInfo.al).GetValue();
+            object[,] cuts = (object[,])new ExcelReference(1, 4, 0, 2, AppInfo.ResultsSheetName).GetValue();
             Assert.Equal(new[] { 4.0, 5, 5, 6 }, Enumerable.Range(0, 4).Select(i => (double)cuts[i, 2]).OrderBy(x => x));
             Assert.Equal("1,0;2,0", Window.Results(1, 2, 7, 8));
         }
@@ -52,7 +52,7 @@ namespace Opt_Del.Tests
             Assert.Equal("Alu,500,2;Alu,700,1;Steel,700,1;,,", Window.Results(1, 4, 5, 7));
             Assert.Equal("1,0", Window.Results(1, 1, 9, 10));
             Assert.Equal("100,1", Window.Results(1, 1, 12, 13));
-            Assert.Equal(AppInfo.al, Workbook.ActiveSheet);
+            Assert.Equal(AppInfo.ResultsSheetName, Workbook.ActiveSheet);
         }
 
         [Fact]
@@ -60,7 +60,7 @@ namespace Opt_Del.Tests
         {
             Window.Book("", Window.Headers, "Material", "Steel,6,1,,10,2", "Alu,5,2", "Pine,4,1");
             Assert.Equal("   Reported pieces: 4/0  Waste ND/I:0", Window.Optimize(true));
-            object[,] cuts = (object[,])new ExcelReference(1, 4, 0, 3, AppInfo.al).GetValue();
+            object[,] cuts = (object[,])new ExcelReference(1, 4, 0, 3, AppInfo.ResultsSheetName).GetValue();
             Assert.Equal(new[] { "Alu 5", "Alu 5", "Pine 4", "Steel 6" }, Enumerable.Range(0, 4).Select(i => cuts[i, 0] + " " + cuts[i, 3]).OrderBy(x => x));
             Assert.Equal("1,0;2,0", Window.Results(1, 2, 9, 10));
         }

@@ -42,7 +42,7 @@ namespace Opt_Del.Tests
         //Cells of the results sheet, zero-based, as "a,b;c,d" with blanks empty
         public static string Results(int rowFirst, int rowLast, int columnFirst, int columnLast)
         {
-            object[,] cells = (object[,])new ExcelReference(rowFirst, rowLast, columnFirst, columnLast, AppInfo.al).GetValue();
+            object[,] cells = (object[,])new ExcelReference(rowFirst, rowLast, columnFirst, columnLast, AppInfo.ResultsSheetName).GetValue();
             return string.Join(";", Enumerable.Range(0, cells.GetLength(0)).Select(i => string.Join(",",
                 Enumerable.Range(0, cells.GetLength(1)).Select(j => cells[i, j] is ExcelEmpty ? "" : cells[i, j].ToString()))));
         }
