@@ -402,29 +402,29 @@ namespace Opt_Del
 
             for (int i = 0; i < rows; i++)
             {
-                object objValue = result[i, 0];
-                object objQty = result[i, 1];
-                object objMType = result[i, 2];
+                object objMType = result[i, 0];
+                object objValue = result[i, 1];
+                object objQty = result[i, 2];
 
                 // The length and quantity must be present. An empty label is allowed and becomes
                 // an empty string.
-                if (!(objQty is ExcelEmpty) && !(objMType is ExcelEmpty))  //NEW ERROR CAPTURE IN BAD IMPORT - CORRECT ULTIMO CERO ISSUE
+                if (!(objValue is ExcelEmpty) && !(objQty is ExcelEmpty))  //NEW ERROR CAPTURE IN BAD IMPORT - CORRECT ULTIMO CERO ISSUE
                 {
-                    double dblValue = (double)objQty;
-                    int intQty = int.Parse(objMType.ToString());
+                    double dblValue = (double)objValue;
+                    int intQty = int.Parse(objQty.ToString());
                     for (int j = 0; j < intQty; j++)
                     {
                         LabeledValue NewCut1D = new LabeledValue();  //Class implemented to store MaterialType.
                         // As in LoadProblemP, the C8 value is added to the length here and
                         // subtracted again when written.
                         NewCut1D.SetLength(dblValue + dblEmptyStockRef);
-                        if (objValue is ExcelEmpty)
+                        if (objMType is ExcelEmpty)
                         {
                             NewCut1D.SetLabel(String.Empty);
                         }
                         else
                         {
-                            NewCut1D.SetLabel(objValue.ToString());
+                            NewCut1D.SetLabel(objMType.ToString());
                         }
 
                         lstProblemsRev.Add(NewCut1D); //Length
