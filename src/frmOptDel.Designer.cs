@@ -219,7 +219,7 @@ namespace Opt_Del
             this.ShowInTaskbar = false;
             this.Text = StringDecoder.bt(575183462);
             this.Load += new System.EventHandler(this.frmOptDel_Load);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmOptDel_FormClosing);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
             this.groupBox2.ResumeLayout(false);

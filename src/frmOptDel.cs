@@ -2017,7 +2017,7 @@ namespace Opt_Del
         }
 
         //Abort the calculations when the window closes.
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void frmOptDel_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Closing the window also stops a running search, through the same flag that the loops
             // poll. The window stays until the worker reports, then RunWorkerCompleted closes it.
