@@ -251,7 +251,6 @@ namespace Opt_Del
             object[,] result = (object[,])rng1.GetValue();
 
             int rows = result.GetLength(0);
-            int cols = result.GetLength(1);
 
             lstProblems.Clear();
 
@@ -292,7 +291,6 @@ namespace Opt_Del
             object[,] result2 = (object[,])rng2.GetValue();
 
             rows = result2.GetLength(0);
-            cols = result2.GetLength(1);
 
             lstPics.Clear();
 
@@ -395,7 +393,6 @@ namespace Opt_Del
             object[,] result = (object[,])rng1.GetValue();
 
             int rows = result.GetLength(0);
-            int cols = result.GetLength(1);
 
             lstProblems.Clear();
 
@@ -445,7 +442,6 @@ namespace Opt_Del
             object[,] result2 = (object[,])rng2.GetValue();
 
             rows = result2.GetLength(0);
-            cols = result2.GetLength(1);
 
             lstPics.Clear();
 
@@ -1237,7 +1233,7 @@ namespace Opt_Del
                 xlsResultsHoldW.SetValue(arrFmt);
             }
 
-            object cellRet = XlCall.Excel(XlCall.xlSheetId, strWS);
+            XlCall.Excel(XlCall.xlSheetId, strWS);
             // Brings the result sheet to the front once it is written.
             XlCall.Excel(XlCall.xlcWorkbookActivate, strWS);
         }
@@ -1257,7 +1253,6 @@ namespace Opt_Del
             object[,] result = (object[,])rng1.GetValue();
 
             int rows = result.GetLength(0);
-            int cols = result.GetLength(1);
 
             lstProblems.Clear();
 
@@ -1286,7 +1281,6 @@ namespace Opt_Del
             object[,] result2 = (object[,])rng2.GetValue();
 
             rows = result2.GetLength(0);
-            cols = result2.GetLength(1);
 
             lstPics.Clear();
 
@@ -1546,7 +1540,6 @@ namespace Opt_Del
 
             double workingNumber = 0.0;
             double workingSum = 0.0;
-            double workingRest = 0.0;
             double maxSum = 0.0;
 
             //Adjust below to match users machine capacity
@@ -1624,18 +1617,17 @@ namespace Opt_Del
                     }
 
                 }
-                workingRest = workingSum;
                 // A mask replaces the best one only if its sum is strictly larger, so the earliest
                 // trial reaching a given sum is kept.
-                if (workingRest > maxSum && workingRest <= targetNumber)
+                if (workingSum > maxSum && workingSum <= targetNumber)
 
                 {
                     bestResultList = workingResultList;
-                    maxSum = workingRest;
+                    maxSum = workingSum;
                 }
 
                 // An exact fill cannot be beaten, so the remaining trials are skipped.
-                if (workingRest == targetNumber)
+                if (workingSum == targetNumber)
                 {
                     break;
                 }
@@ -1654,7 +1646,6 @@ namespace Opt_Del
 
             double workingNumber = 0.0;
             double workingSum = 0.0;
-            double workingRest = 0.0;
             double maxSum = 0.0;
 
             //Adjust below to match users machine capacity
@@ -1720,15 +1711,14 @@ namespace Opt_Del
                     }
 
                 }
-                workingRest = workingSum;
-                if (workingRest > maxSum && workingRest <= targetNumber)
+                if (workingSum > maxSum && workingSum <= targetNumber)
 
                 {
                     bestResultList = workingResultList;
-                    maxSum = workingRest;
+                    maxSum = workingSum;
                 }
 
-                if (workingRest == targetNumber)
+                if (workingSum == targetNumber)
                 {
                     break;
                 }
@@ -1743,7 +1733,6 @@ namespace Opt_Del
 
             double workingNumber = 0.0;
             double workingSum = 0.0;
-            double workingRest = 0.0;
             double maxSum = 0.0;
 
             int intIterations;
@@ -1794,15 +1783,14 @@ namespace Opt_Del
                     }
                 }
 
-                workingRest = workingSum;
-                if (workingRest > maxSum && workingRest <= targetNumber)
+                if (workingSum > maxSum && workingSum <= targetNumber)
 
                 {
                     bestResultList = workingResultList;
-                    maxSum = workingRest;
+                    maxSum = workingSum;
                 }
 
-                if (workingRest == targetNumber)
+                if (workingSum == targetNumber)
                 {
                     break;
                 }
@@ -1819,7 +1807,6 @@ namespace Opt_Del
 
             double workingNumber = 0.0;
             double workingSum = 0.0;
-            double workingRest = 0.0;
             double maxSum = 0.0;
 
             int intIterations;
@@ -1867,15 +1854,14 @@ namespace Opt_Del
                     }
                 }
 
-                workingRest = workingSum;
-                if (workingRest > maxSum && workingRest <= targetNumber)
+                if (workingSum > maxSum && workingSum <= targetNumber)
 
                 {
                     bestResultList = workingResultList;
-                    maxSum = workingRest;
+                    maxSum = workingSum;
                 }
 
-                if (workingRest == targetNumber)
+                if (workingSum == targetNumber)
                 {
                     break;
                 }
