@@ -25,7 +25,7 @@ namespace Opt_Del
         private List<double> lstResultsSz = new List<double>();
         private List<double> lstProblemsOrig = new List<double>();
 
-        List<LabeledValue> lstPicsRev = new List<LabeledValue>();
+        List<LabeledValue> lstProblemsOrigRev = new List<LabeledValue>();
         List<LabeledValue> lstProblemsRev = new List<LabeledValue>();
         List<string> lstWasteTypeRev = new List<string>();
 
@@ -718,28 +718,28 @@ namespace Opt_Del
         private bool FastFit_Type()
         {
             this.lblProg.Invoke(new Action(logoSort));
-            // Ascending by length. lstPicsRev then holds this sorted copy of the pieces for each
-            // trial to restart from.
+            // Ascending by length. lstProblemsOrigRev then holds this sorted copy of the pieces for
+            // each trial to restart from.
             lstProblemsRev = lstProblemsRev.OrderBy(x => x.GetLength()).ToList();
-            lstPicsRev = new List<LabeledValue>(lstProblemsRev);
+            lstProblemsOrigRev = new List<LabeledValue>(lstProblemsRev);
             dblCut = 0;
 
             // The trial count depends on the number of labeled pieces and uses the same thresholds
             // as FastFit.
             int intPopulation = 10;
-            if (lstPicsRev.Count > 50)
+            if (lstProblemsOrigRev.Count > 50)
             {
                 intPopulation = 15;
             }
-            if (lstPicsRev.Count > 100)
+            if (lstProblemsOrigRev.Count > 100)
             {
                 intPopulation = 20;
             }
-            if (lstPicsRev.Count > 500)
+            if (lstProblemsOrigRev.Count > 500)
             {
                 intPopulation = 30;
             }
-            if (lstPicsRev.Count > 1000)
+            if (lstProblemsOrigRev.Count > 1000)
             {
                 intPopulation = 40;
             }
@@ -760,7 +760,7 @@ namespace Opt_Del
                 int intGrp = 1;
 
                 //The second trial uses descending order, all others a random order
-                lstProblemsRev = new List<LabeledValue>(lstPicsRev);
+                lstProblemsRev = new List<LabeledValue>(lstProblemsOrigRev);
                 if (j == 1)
                 {
                     // Trial 1 orders by length descending. The other trials shuffle and carry the
